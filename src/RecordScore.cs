@@ -1,0 +1,31 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+using CodeStage.AntiCheat.Detectors;
+
+public class RecordScore : MonoBehaviour
+{
+    ObscuredInt record;
+
+    public bool setRecord;
+
+    void Start()
+    { 
+    }
+
+    void Update()
+    {
+        // One-shot flag, cleared after a single check per request.
+        if (setRecord)
+        {
+            record = ObscuredPrefs.GetInt("deserttrafficracer_record2");
+            // Only a strictly higher score is saved and submitted.
+            if (record < (int)(float)Distance.distance)
+            {
+                ObscuredPrefs.SetInt("deserttrafficracer_record2", (int)(float)Distance.distance);
+                GooglePlayManager.instance.submitScoreById("YOUR_LEADERBOARD_ID", (int)(float)Distance.distance);
+            }   
+
+            setRecord = false;
+        }
+    }
+}
