@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CurrentProps : MonoBehaviour
+{
+	public GameObject car;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ElementsCar : MonoBehaviour
+{
+	public GameObject stopSignals;
+	public GameObject turnSignalLeft;
+	public GameObject turnSignalRight;
+	public GameObject collider;
+}
