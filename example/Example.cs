@@ -18,7 +18,7 @@ public static class Example
 	static RecordScore recordScore;
 	static trafic[] traffic;
 
-	static GameObject Make(string name, Vector3 localPosition, GameObject parent = null)
+	public static GameObject Make(string name, Vector3 localPosition, GameObject parent = null)
 	{
 		GameObject item = new GameObject(name);
 		item.transform.parent = parent == null ? null : parent.transform;
@@ -43,7 +43,7 @@ public static class Example
 		return model;
 	}
 
-	static trafic MakeTraffic(string name, float x, float z, float speed, GameObject props)
+	public static trafic MakeTraffic(string name, float x, float z, float speed, GameObject props)
 	{
 		GameObject trafficCar = Make(name, new Vector3(x, 0, z));
 		trafic script = trafficCar.AddComponent<trafic>();
