@@ -79,9 +79,14 @@ namespace UnityEngine
 		internal class Repeat { public MonoBehaviour owner; public string method; public float next, rate; }
 		internal static List<Repeat> invokes = new List<Repeat>();
 
+		internal static IEnumerable<T> Active<T>()
+		{
+			return GameObject.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+		}
+
 		static List<MonoBehaviour> Running()
 		{
-			return GameObject.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return Active<MonoBehaviour>().Where(b => b.enabled).ToList();
 		}
 
 		public static void Frame(float seconds)
@@ -248,7 +253,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			direction = direction * (1 / direction.magnitude);
-			foreach (BoxCollider box in GameObject.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()))
+			foreach (BoxCollider box in Engine.Active<BoxCollider>())
 			{
 				Vector3 min = box.transform.position - box.size * 0.5f, max = box.transform.position + box.size * 0.5f;
 				float enter = 0, exit = maxDistance;
