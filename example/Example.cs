@@ -43,6 +43,16 @@ public static class Example
 		return model;
 	}
 
+	public static BuggyCam MakeCamera(GameObject car)
+	{
+		BuggyCam buggyCam = Make("Camera", new Vector3(2, 1.5f, -5)).AddComponent<BuggyCam>();
+		buggyCam.target = car.transform;
+		buggyCam.skin = new GUISkin();
+		buggyCam.cameraSwitchView = new[] { Make("Hood view", new Vector3(0, 1.2f, 1), car).transform, Make("Side view", new Vector3(8, 2, 0), car).transform };
+		buggyCam.cameraSwitchView[1].localRotation = Quaternion.Euler(10, -90, 0);
+		return buggyCam;
+	}
+
 	public static trafic MakeTraffic(string name, float x, float z, float speed, GameObject props)
 	{
 		GameObject trafficCar = Make(name, new Vector3(x, 0, z));
@@ -70,12 +80,7 @@ public static class Example
 		car.AddComponent<Distance>();
 		GameObject props = Make("Props", new Vector3(0, 0, 0));
 		props.AddComponent<CurrentProps>().car = car;
-		camera = Make("Camera", new Vector3(2, 1.5f, -5));
-		BuggyCam buggyCam = camera.AddComponent<BuggyCam>();
-		buggyCam.target = car.transform;
-		buggyCam.skin = new GUISkin();
-		buggyCam.cameraSwitchView = new[] { Make("Hood view", new Vector3(0, 1.2f, 1), car).transform, Make("Side view", new Vector3(8, 2, 0), car).transform };
-		buggyCam.cameraSwitchView[1].localRotation = Quaternion.Euler(10, -90, 0);
+		camera = MakeCamera(car).gameObject;
 		GameObject hudObject = Make("HUD", new Vector3(0, 0, 0));
 		hud = hudObject.AddComponent<UILabel>();
 		hudObject.AddComponent<DistanceGUI>();

@@ -29,15 +29,6 @@ public class ScriptTests
 		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " expected, got " + actual);
 	}
 
-	static BuggyCam MakeCamera(GameObject target)
-	{
-		BuggyCam camera = Example.Make("Camera", new Vector3(0, 0, 0)).AddComponent<BuggyCam>();
-		camera.target = target.transform;
-		camera.cameraSwitchView = new[] { Example.Make("Hood view", new Vector3(0, 1, 1), target).transform, Example.Make("Side view", new Vector3(8, 2, 0), target).transform };
-		camera.cameraSwitchView[1].localRotation = Quaternion.Euler(10, -90, 0);
-		return camera;
-	}
-
 	static GameObject MakeCar()
 	{
 		Example.Make("Road", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
@@ -65,7 +56,7 @@ public class ScriptTests
 	{
 		GameObject target = Example.Make("Car", new Vector3(3, 0, 4));
 		target.transform.Rotate(0, 90, 0);
-		BuggyCam camera = MakeCamera(target);
+		BuggyCam camera = Example.MakeCamera(target);
 		Run(120);
 		Near(new Vector3(3 - camera.distance, 1, 4), camera.transform.position);
 		Near(Vector3.right, camera.transform.forward);
@@ -75,7 +66,7 @@ public class ScriptTests
 	public void BuggyCamKeyCStepsThroughFixedViewsAndBackToFollowing()
 	{
 		GameObject target = Example.Make("Car", new Vector3(0, 0, 0));
-		BuggyCam camera = MakeCamera(target);
+		BuggyCam camera = Example.MakeCamera(target);
 		Run(1);
 		foreach (Transform view in camera.cameraSwitchView)
 		{
@@ -92,7 +83,7 @@ public class ScriptTests
 	[Fact]
 	public void BuggyCamButtonsLoadTheirLevels()
 	{
-		MakeCamera(Example.Make("Car", new Vector3(0, 0, 0)));
+		Example.MakeCamera(Example.Make("Car", new Vector3(0, 0, 0)));
 		GUI.clicked = "JeepCar";
 		Run(1);
 		Assert.Equal(1, Application.loadedLevel);
