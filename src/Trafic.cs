@@ -183,6 +183,12 @@ public class trafic : MonoBehaviour {
 			isAdjanceLane = false;
 			isCheckRandom = false;
 			seconds = 0f;
+			turnSignalLeft.SetActive(false);
+			CancelInvoke("TurnSignalsLeftFlick");
+			turnLeft = false;
+			turnSignalRight.SetActive(false);
+			CancelInvoke("TurnSignalsRightFlick");
+			turnRight = false;
 			if (multipleCars == true)
 			{
 				currentcar = Random.Range(0, carprefab.Length);
@@ -220,6 +226,12 @@ public class trafic : MonoBehaviour {
 			isAdjanceLane = false;
 			isCheckRandom = false;
 			seconds = 0f;
+			turnSignalLeft.SetActive(false);
+			CancelInvoke("TurnSignalsLeftFlick");
+			turnLeft = false;
+			turnSignalRight.SetActive(false);
+			CancelInvoke("TurnSignalsRightFlick");
+			turnRight = false;
 			// This branch also clears a pending lane-change cancel, while the branch above does
 			// not.
 			isCancellChangeLane = false;
@@ -268,9 +280,9 @@ public class trafic : MonoBehaviour {
 			{
 				isBraking = true;
 				Debug.DrawRay(transform.position + transform.right * -0.7f + transform.up*.5f + transform.forward*1.5f, Quaternion.AngleAxis(0f, transform.up)*forward * 10, Color.red);
-				// Speed scales with gap: with raycastLength 20, a hit at 11 gives half speed;
-				// under 1 unit it clamps to 0.
-				currentspeed = (hit.distance-1) / raycastLength * speed;
+				// Speed scales with the gap over the ray's length of 10: a hit at 6 gives half
+				// speed; under 1 unit it clamps to 0.
+				currentspeed = (hit.distance-1) / 10 * speed;
 				currentspeed = Mathf.Clamp(currentspeed,0,speed);
 				left = true;
 			}
@@ -289,7 +301,7 @@ public class trafic : MonoBehaviour {
 			{
 				isBraking = true;
 				Debug.DrawRay(transform.position + transform.right *  0.7f + transform.up*.5f + transform.forward*1.5f, Quaternion.AngleAxis(0f, transform.up)*forward* 10, Color.red);
-			currentspeed = (hit.distance-1) / raycastLength * speed;
+			currentspeed = (hit.distance-1) / 10 * speed;
 			currentspeed = Mathf.Clamp(currentspeed,0,speed);
 			right = true;
 			}

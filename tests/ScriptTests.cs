@@ -210,7 +210,7 @@ public class ScriptTests
 		trafic braking = Example.MakeTraffic("Braking", 2, 0, 10, props);
 		Run(2);
 		// Its ray starts 1.5 ahead of it, the stopped car's box 2 behind that one's centre: a gap of 4.5.
-		Assert.Equal((4.5f - 1) / braking.raycastLength * 10 / 30, braking.transform.position.z, 3);
+		Assert.Equal((4.5f - 1) / 10 * 10 / 30, braking.transform.position.z, 3);
 		Assert.True(ActiveModel(braking).GetComponent<ElementsCar>().stopSignals.activeSelf);
 		stopped.gameObject.SetActive(false);
 		Run(60);
