@@ -43,9 +43,9 @@ public class Distance : MonoBehaviour
 
         // The anchor stays put until ground travel exceeds one unit, so small frame steps add up
         // rather than vanish.
-        if ((float)currentDistance > 1 && drivetrainScript.OnGround())
+        if (currentDistance > 1 && drivetrainScript.OnGround())
         {
-            distance += (float)currentDistance;
+            distance += currentDistance;
             oldPosition = newPosition;
         }
 

@@ -15,7 +15,7 @@ public class DistanceGUI : MonoBehaviour
     void Update()
     {
         // Rounds down to tens: 57.9 gives 50.
-        distance = (((int)(float)Distance.distance / 10) * 10);
+        distance = (((int)Distance.distance / 10) * 10);
 
         // The label is rewritten only when the value rises.
         if (old < distance)

@@ -12,9 +12,9 @@ public class GameOverResult : MonoBehaviour
 
         // Every language but Russian shows English; the result is truncated to whole units.
         if (language == "Russian")
-            label.text = "Результат: " + (int)(float)Distance.distance;
+            label.text = "Результат: " + (int)Distance.distance;
         else
-            label.text = "Result: " + (int)(float)Distance.distance;
+            label.text = "Result: " + (int)Distance.distance;
     }
 
     void Update()

@@ -19,10 +19,10 @@ public class RecordScore : MonoBehaviour
         {
             record = ObscuredPrefs.GetInt("deserttrafficracer_record2");
             // Only a strictly higher score is saved and submitted.
-            if (record < (int)(float)Distance.distance)
+            if (record < (int)Distance.distance)
             {
-                ObscuredPrefs.SetInt("deserttrafficracer_record2", (int)(float)Distance.distance);
-                GooglePlayManager.instance.submitScoreById("YOUR_LEADERBOARD_ID", (int)(float)Distance.distance);
+                ObscuredPrefs.SetInt("deserttrafficracer_record2", (int)Distance.distance);
+                GooglePlayManager.instance.submitScoreById("YOUR_LEADERBOARD_ID", (int)Distance.distance);
             }   
 
             setRecord = false;
