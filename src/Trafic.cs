@@ -371,11 +371,11 @@ public class trafic : MonoBehaviour {
 				// sideways either.
 				if (reverse == false)
 				{
-					x = x-=Time.deltaTime*currentspeed/10f;
+					x -= Time.deltaTime*currentspeed/10f;
 				}
 				else
 				{
-					x = x+=Time.deltaTime*currentspeed/10f;
+					x += Time.deltaTime*currentspeed/10f;
 				}
 				// Direction of approach to turnLeftX flips when the car drives in reverse.
 				if (reverse == false && x <= turnLeftX || reverse == true && x >= turnLeftX)
@@ -423,12 +423,12 @@ public class trafic : MonoBehaviour {
 				}
 				if (reverse == false)
 				{
-					x = x+=Time.deltaTime*currentspeed/10f;
+					x += Time.deltaTime*currentspeed/10f;
 					
 				}
 				else
 				{
-					x = x-=Time.deltaTime*currentspeed/10f;
+					x -= Time.deltaTime*currentspeed/10f;
 				}
 				if (reverse == false && x >= turnRightX || reverse == true && x <= turnRightX)
 					{
@@ -445,7 +445,7 @@ public class trafic : MonoBehaviour {
 		{
 			if (x > xDefault)
 			{
-				x = x-=Time.deltaTime*currentspeed/10f;
+				x -= Time.deltaTime*currentspeed/10f;
 				if (x <= xDefault)
 				{
 					isCancellChangeLane = false;
@@ -453,7 +453,7 @@ public class trafic : MonoBehaviour {
 			}
 			else
 			{
-				x = x+=Time.deltaTime*currentspeed/10f;
+				x += Time.deltaTime*currentspeed/10f;
 				if (x >= xDefault)
 				{
 					isCancellChangeLane = false;
