@@ -268,8 +268,6 @@ public class trafic : MonoBehaviour {
 		isBraking = false;
 		RaycastHit hit;
 		Vector3 forward = transform.TransformDirection(Vector3.forward);
-		Vector3 lefts = transform.TransformDirection(Vector3.left);
-		Vector3 rights = transform.TransformDirection(Vector3.right);
 		Debug.DrawRay(transform.position + transform.right * -0.7f + transform.up*.5f + transform.forward*1.5f, Quaternion.AngleAxis(0f, transform.up)*forward * 10, Color.white);
 		Debug.DrawRay(transform.position + transform.right *  0.7f + transform.up*.5f + transform.forward*1.5f, Quaternion.AngleAxis(0f, transform.up)*forward * 10, Color.white);
 		// Two parallel rays, offset 0.7 either side and 1.5 forward, each 10 long. A side that hit
@@ -344,10 +342,9 @@ public class trafic : MonoBehaviour {
 				{
 					if (hit.collider.tag == "Player" || hit.collider.tag == "Car")
 					{
-						var currentColider = hit.collider;
 						// Ignores hits on this car's own collider, which the downward ray can
 						// reach.
-						if (currentColider.gameObject != collider.gameObject)
+						if (hit.collider.gameObject != collider.gameObject)
 						{
 							Debug.DrawRay (rayLeftUp, new Vector3( 0, 0, 1) * raycastLength, Color.red);
 							Debug.DrawRay (rayLeftUp, new Vector3( 0, 0, -1) * raycastLength, Color.red);
@@ -400,8 +397,7 @@ public class trafic : MonoBehaviour {
 				{
 					if (hit.collider.tag == "Player" || hit.collider.tag == "Car")
 					{
-						var currentColider = hit.collider;
-						if (currentColider.gameObject != collider.gameObject)
+						if (hit.collider.gameObject != collider.gameObject)
 						{
 							Debug.DrawRay (forwardUp, new Vector3( 0, 0, 1) * raycastLength, Color.red);
 							Debug.DrawRay (forwardUp, new Vector3( 0, 0, -1) * raycastLength, Color.red);
