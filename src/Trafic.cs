@@ -389,19 +389,19 @@ public class trafic : MonoBehaviour {
 			seconds += Time.deltaTime;
 			if (seconds >= delaySecondsAdjanceLane)
 			{
-				Vector3 forwardUp = transform.position;
-				forwardUp.x = turnRightX;
-				forwardUp.y += raycastHeight;
+				Vector3 rayRightUp = transform.position;
+				rayRightUp.x = turnRightX;
+				rayRightUp.y += raycastHeight;
 				bool laneBlocked = false;
-				if (Physics.Raycast(forwardUp, new Vector3( 0, 0, 1) * raycastLength, out hit, raycastLength) || (Physics.Raycast(forwardUp, new Vector3( 0, 0, -1) * raycastLength, out hit, raycastLength) || Physics.Raycast(new Vector3(forwardUp.x, forwardUp.y + raycastLength, forwardUp.z), new Vector3( 0, -1,0) * raycastLength, out hit, raycastLength)))
+				if (Physics.Raycast(rayRightUp, new Vector3( 0, 0, 1) * raycastLength, out hit, raycastLength) || (Physics.Raycast(rayRightUp, new Vector3( 0, 0, -1) * raycastLength, out hit, raycastLength) || Physics.Raycast(new Vector3(rayRightUp.x, rayRightUp.y + raycastLength, rayRightUp.z), new Vector3( 0, -1,0) * raycastLength, out hit, raycastLength)))
 				{
 					if (hit.collider.tag == "Player" || hit.collider.tag == "Car")
 					{
 						if (hit.collider.gameObject != collider.gameObject)
 						{
-							Debug.DrawRay (forwardUp, new Vector3( 0, 0, 1) * raycastLength, Color.red);
-							Debug.DrawRay (forwardUp, new Vector3( 0, 0, -1) * raycastLength, Color.red);
-							Debug.DrawRay (new Vector3(forwardUp.x, forwardUp.y + raycastLength, forwardUp.z), new Vector3( 0, -1, 0) * raycastLength, Color.red);
+							Debug.DrawRay (rayRightUp, new Vector3( 0, 0, 1) * raycastLength, Color.red);
+							Debug.DrawRay (rayRightUp, new Vector3( 0, 0, -1) * raycastLength, Color.red);
+							Debug.DrawRay (new Vector3(rayRightUp.x, rayRightUp.y + raycastLength, rayRightUp.z), new Vector3( 0, -1, 0) * raycastLength, Color.red);
 							turnSignalRight.SetActive(false);
 							CancelInvoke("TurnSignalsRightFlick");
 							turnRight = false;
@@ -413,9 +413,9 @@ public class trafic : MonoBehaviour {
 				}
 				if (!laneBlocked)
 				{
-					Debug.DrawRay (forwardUp, new Vector3( 0, 0, 1) * raycastLength, Color.white);
-					Debug.DrawRay (forwardUp, new Vector3( 0, 0, -1) * raycastLength, Color.white);
-					Debug.DrawRay (new Vector3(forwardUp.x, forwardUp.y + raycastLength, forwardUp.z), new Vector3( 0, -1, 0) * raycastLength, Color.white);
+					Debug.DrawRay (rayRightUp, new Vector3( 0, 0, 1) * raycastLength, Color.white);
+					Debug.DrawRay (rayRightUp, new Vector3( 0, 0, -1) * raycastLength, Color.white);
+					Debug.DrawRay (new Vector3(rayRightUp.x, rayRightUp.y + raycastLength, rayRightUp.z), new Vector3( 0, -1, 0) * raycastLength, Color.white);
 				}
 				if (reverse == false)
 				{
