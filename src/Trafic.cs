@@ -123,6 +123,18 @@ public class trafic : MonoBehaviour {
 			InvokeRepeating("TurnSignalsRightFlick",0f, .3f);
 		}
 	}
+	/// <summary>
+	/// Ends a pending lane change in either direction: signals off, blinking stopped.
+	/// </summary>
+	private void CancelTurns()
+	{
+		turnSignalLeft.SetActive(false);
+		CancelInvoke("TurnSignalsLeftFlick");
+		turnLeft = false;
+		turnSignalRight.SetActive(false);
+		CancelInvoke("TurnSignalsRightFlick");
+		turnRight = false;
+	}
 	void Update () 
 	{		
 		if(isBraking)
@@ -183,12 +195,7 @@ public class trafic : MonoBehaviour {
 			isAdjanceLane = false;
 			isCheckRandom = false;
 			seconds = 0f;
-			turnSignalLeft.SetActive(false);
-			CancelInvoke("TurnSignalsLeftFlick");
-			turnLeft = false;
-			turnSignalRight.SetActive(false);
-			CancelInvoke("TurnSignalsRightFlick");
-			turnRight = false;
+			CancelTurns();
 			if (multipleCars == true)
 			{
 				currentcar = Random.Range(0, carprefab.Length);
@@ -226,12 +233,7 @@ public class trafic : MonoBehaviour {
 			isAdjanceLane = false;
 			isCheckRandom = false;
 			seconds = 0f;
-			turnSignalLeft.SetActive(false);
-			CancelInvoke("TurnSignalsLeftFlick");
-			turnLeft = false;
-			turnSignalRight.SetActive(false);
-			CancelInvoke("TurnSignalsRightFlick");
-			turnRight = false;
+			CancelTurns();
 			// This branch also clears a pending lane-change cancel, while the branch above does
 			// not.
 			isCancellChangeLane = false;
